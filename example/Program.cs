@@ -67,9 +67,7 @@ public class Scene
         Main.Player2 = Chest.Player2 = Make<AudioSource>("Player2");
         AdButton = Make<Button>("AdButton");
 
-        var names = File.ReadAllText(namesFile);
-        Chest.SkinsName = new TextAsset(names) { name = "SkinsName" };
-        Main.AllSkins = names.Split('\n').Where(l => l.Trim() != "").Select(l => new Sprite { name = l.Split(',')[0] }).ToArray();
+        Chest.SkinsName = new TextAsset(File.ReadAllText(namesFile)) { name = "SkinsName" };
 
         OpenButton.onClick.AddListener(Main.OpenBut);
         CloseButton.onClick.AddListener(Main.CloseButton);
@@ -83,6 +81,7 @@ public class Scene
         };
 
         Chest.gameObject.SendMessage("Start");
+        Main.AllSkins = Chest.SkinsName1.Where(l => l.Trim() != "").Select(l => new Sprite { name = l.Split(',')[0] }).ToArray();
         Main.gameObject.SendMessage("Start");
     }
 
