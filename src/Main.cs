@@ -45,6 +45,10 @@ public class Main : MonoBehaviour {
     #region OpenButton
     public void OpenBut()
     {
+        if(AllSkins.Length == 0)
+        {
+            return;
+        }
         Player.clip = Clips[0];
         Player.loop = false;
         Player.Play();
@@ -114,8 +118,7 @@ public class Main : MonoBehaviour {
 
         string dateString = PlayerPrefs.GetString("Date");
         DateTime nowTime = DateTime.Now;
-        // Parses the string written by SaveDate with current culture settings; a culture change
-        // between runs can make it fail.
+        // SaveDate writes the round-trip format, which parses the same under any culture.
         DateTime oldTime = DateTime.Parse(dateString);
         // Compares calendar dates only, so one bonus per new day however many days passed; 3 days
         // away still gives +10.
@@ -159,7 +162,7 @@ public class Main : MonoBehaviour {
 
     void SaveDate()
     {
-        PlayerPrefs.SetString("Date", DateTime.Now.ToString());
+        PlayerPrefs.SetString("Date", DateTime.Now.ToString("o"));
     }
 
     void GiveBonus()
@@ -203,8 +206,7 @@ public class Main : MonoBehaviour {
 
     public Sprite RandomSkin()
     {
-        // Decrements before picking, so the key is spent even if AllSkins is empty and the index
-        // call throws.
+        // Decrements before picking; OpenBut shows no chest once AllSkins is empty.
         Keys--;
         return AllSkins[UnityEngine.Random.Range(0, AllSkins.Length)];
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -37,8 +38,13 @@ public class GameTests
     [Fact]
     public void ReturningStartRestoresKeysAndSkinsAndGivesTheBonusOnANewDay()
     {
+        // The date saved under one device culture still loads under another.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
         var skin = Taken().Main.Inventory.Items[0].SkinString;
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
         var again = new Scene(Names);
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal(9, again.Main.Keys);
         Assert.Equal(new[] { skin }, again.Main.Inventory.Items.Select(i => i.SkinString));
         Assert.DoesNotContain(again.Main.AllSkins, s => s.name == skin);
@@ -58,6 +64,13 @@ public class GameTests
         var line = File.ReadAllLines(Names).Single(l => l.StartsWith(skin + ","));
         Assert.Equal(line.Split(',')[1], scene.Chest.SkinName.text);
         Assert.Equal(1, scene.Chest.Skin.alpha);
+
+        // A player who owns every skin gets no chest, so no key is spent.
+        PlayerPrefsX.SetStringArray("Skins", scene.Main.AllSkins.Select(s => s.name).ToArray());
+        var owned = new Scene(Names);
+        owned.Run("open");
+        owned.Run("case");
+        Assert.Equal(9, owned.Main.Keys);
     }
 
     [Fact]
