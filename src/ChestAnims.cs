@@ -30,22 +30,22 @@ public class ChestAnims : MonoBehaviour {
         // by name in AllSkins and finds nothing afterwards.
         Main.Inventory.Add(Skin.GetComponent<Image>().sprite.name);
 
-        var list = new List<Sprite>();
-        list.AddRange(Main.AllSkins);
+        var pool = new List<Sprite>();
+        pool.AddRange(Main.AllSkins);
         // Removing the shown sprite from the pool keeps it from being rolled again; with an empty
         // pool Main.RandomSkin throws.
-        list.Remove(Skin.GetComponent<Image>().sprite);
-        Main.AllSkins = list.ToArray();
+        pool.Remove(Skin.GetComponent<Image>().sprite);
+        Main.AllSkins = pool.ToArray();
 
 
         // The whole inventory is rewritten under "Skins" each take, so the saved list always
         // mirrors Inventory.Items in order.
-        var list2 = new List<string>();
+        var skinStrings = new List<string>();
         foreach(var i in Main.Inventory.Items)
         {
-            list2.Add(i.SkinString);
+            skinStrings.Add(i.SkinString);
         }
-        PlayerPrefsX.SetStringArray("Skins", list2.ToArray());
+        PlayerPrefsX.SetStringArray("Skins", skinStrings.ToArray());
 
         OpenButton.GetComponent<Animator>().Play("AddOut");
 
@@ -190,8 +190,7 @@ public class ChestAnims : MonoBehaviour {
             if (name == skin.Split(',')[0])
             {
                 // A display name containing a comma keeps only the part before that comma.
-                var str = skin.Split(',')[1];
-                return str.Trim();
+                return skin.Split(',')[1].Trim();
             }
         }
         return null;
