@@ -133,21 +133,21 @@ public class Main : MonoBehaviour {
         skinsAll.AddRange(AllSkins);
         var skins = PlayerPrefsX.GetStringArray("Skins");
 
-        var skins1 = new List<Sprite>();
+        var ownedSkins = new List<Sprite>();
         foreach(var skin in skinsAll)
         {
-            foreach(var skin1 in skins)
+            foreach(var savedName in skins)
             {
-                if(skin.name == skin1)
+                if(skin.name == savedName)
                 {
-                    skins1.Add(skin);
+                    ownedSkins.Add(skin);
                 }
             }
         }
 
         // Removal after both loops avoids changing skinsAll while iterating it; saved names with
         // no matching sprite are ignored.
-        foreach(var e in skins1)
+        foreach(var e in ownedSkins)
         {
             skinsAll.Remove(e);
         }
